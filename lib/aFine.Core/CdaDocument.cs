@@ -30,7 +30,15 @@ namespace MinoTia.aFine.CDATranslator
         internal static XElement FindSection(XDocument document, Type type)
         {
             return document.Descendants(Hl7 + "section")
-                .FirstOrDefault(section => (string)section.Elements(Hl7 + "code").Attributes("code").FirstOrDefault() == type.Name);
+                .FirstOrDefault(section => Code(section) == type.Name);
+        }
+
+        /// <summary>
+        /// The code of a section or an observation: the name of a Simp type or of a property.
+        /// </summary>
+        internal static string Code(XElement element)
+        {
+            return (string)element.Elements(Hl7 + "code").Attributes("code").FirstOrDefault();
         }
 
         internal static PropertyInfo[] Properties(Type type)

@@ -35,8 +35,7 @@ namespace MinoTia.aFine.CDATranslator
                     PropertyInfo[] properties = CdaDocument.Properties(type);
                     foreach (XElement observation in section.Elements(CdaDocument.Hl7 + "entry").Elements(CdaDocument.Hl7 + "observation"))
                     {
-                        string name = (string)observation.Elements(CdaDocument.Hl7 + "code").Attributes("code").FirstOrDefault();
-                        PropertyInfo property = properties.FirstOrDefault(p => p.Name == name);
+                        PropertyInfo property = properties.FirstOrDefault(p => p.Name == CdaDocument.Code(observation));
                         if (property != null)
                         {
                             Type valueType = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
