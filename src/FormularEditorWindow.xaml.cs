@@ -77,28 +77,11 @@ namespace MinoTia.aFine.MainEditor
         /// </summary>
         internal void SaveDocument()
         {
-            System.Diagnostics.Stopwatch watch = new System.Diagnostics.Stopwatch();
-            watch.Start();
             _formular.BeforeSave();
-            watch.Stop();
-            watch.Reset();
-            watch.Start();
             List<object> objects = _formular.SimpList;
             TranslatorSimpToCDA.SaveSimps(ref _document, objects, true);
-            watch.Stop();
-            watch.Reset();
-            watch.Start();
             Narrative.Generator.NarrativeGenerator.AttachNarratives(ref _document, objects);
-            watch.Stop();
-            watch.Reset();
-
-            watch.Start();
-            _formular.AfterSave();  
-            watch.Stop();  
-             
-             
-
-
+            _formular.AfterSave();
         }
 
         internal RuntimeMode Mode {
