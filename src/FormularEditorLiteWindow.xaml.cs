@@ -88,7 +88,7 @@ namespace MinoTia.aFine.MainEditor
             // come back.
             validationResult = _formular.ValidateContent();
             validationSummary.UpdateValidation(validationResult);
-            return validationResult.Count == 0 ? true : false;
+            return validationResult.Count == 0;
         }
 
         /// <summary>

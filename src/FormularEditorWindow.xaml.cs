@@ -69,7 +69,7 @@ namespace MinoTia.aFine.MainEditor
         {
             ObservableCollection<ValidationMessage> validationResult = _formular.ValidateContent();
             validationSummary.UpdateValidation(validationResult);
-            return validationResult.Count == 0 ? true : false ;
+            return validationResult.Count == 0;
         }
 
         /// <summary>
